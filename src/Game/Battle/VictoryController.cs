@@ -1,13 +1,5 @@
-using Assets.Core.Game.Characters;
 using Assets.Core.Game.Menu;
 using Assets.Core.Manager;
-using Assets.Core.Models.Arena;
-using Assets.Core.Models.Equipment;
-using Assets.Core.Models.Progression;
-using Assets.Core.Models.Raid;
-using Assets.Core.Response;
-using Assets.Core.Utils.Extensions;
-using Assets.Core.Utils.Services;
 using UnityEngine;
 using UnityEngine.UI;
 using Button = UnityEngine.UI.Button;

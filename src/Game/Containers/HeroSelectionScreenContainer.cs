@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Core.Game.Menu;
 using Assets.Core.Manager;
 using Assets.Core.Models.Characters;
-using Assets.Core.Models.Progression;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Core.Extensions;
 using Assets.Core.Game.Containers;
-using Assets.Core.Game.Manager;
 using Assets.Core.Game.Menu;
 using Assets.Core.Models.Characters;
 using Assets.Core.Models.Items;

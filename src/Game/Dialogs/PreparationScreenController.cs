@@ -4,7 +4,6 @@ using Assets.Core.Any;
 using Assets.Core.Extensions;
 using Assets.Core.Game.Battle.Players;
 using Assets.Core.Game.Containers;
-using Assets.Core.Game.Manager;
 using Assets.Core.Game.Menu;
 using Assets.Core.Models;
 using Assets.Core.Models.Characters;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Core.Utils;
 using Assets.Core.Extensions;
 
 namespace Assets.Core.Models.Resources

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using Core.Utils;
 using UnityEngine;
 using Assets.Core.Extensions;
 

@@ -56,7 +56,7 @@ namespace Assets.Core.Models.Scene
             if (!SceneManager.UnloadScene(GameSceneView.Name))
             {
                 SceneManager.sceneUnloaded -= SceneManagerOnSceneUnloaded;
-                Manager.StartCoroutine(UnloadResources(Resources.UnloadUnusedAssets()));
+                Manager.StartCoroutine(UnloadResources(UnityEngine.Resources.UnloadUnusedAssets()));
             }
         }
 
@@ -65,7 +65,7 @@ namespace Assets.Core.Models.Scene
             // Unsubscribe first. The event fires for any unloaded scene, and this cleanup should
             // run once.
             SceneManager.sceneUnloaded -= SceneManagerOnSceneUnloaded;
-            Manager.StartCoroutine(UnloadResources(Resources.UnloadUnusedAssets()));
+            Manager.StartCoroutine(UnloadResources(UnityEngine.Resources.UnloadUnusedAssets()));
         }
 
         /// <summary>

@@ -54,7 +54,7 @@ namespace Assets.Core.Models.Scene
             if (!SceneManager.UnloadScene(GameSceneView.Name))
             {
                 SceneManager.sceneUnloaded -= SceneManagerOnSceneUnloaded;
-                Manager.StartCoroutine(UnloadResources(Resources.UnloadUnusedAssets()));
+                Manager.StartCoroutine(UnloadResources(UnityEngine.Resources.UnloadUnusedAssets()));
             }
         }
 
@@ -62,7 +62,7 @@ namespace Assets.Core.Models.Scene
         {
             // Unsubscribe first so the cleanup runs only once.
             SceneManager.sceneUnloaded -= SceneManagerOnSceneUnloaded;
-            Manager.StartCoroutine(UnloadResources(Resources.UnloadUnusedAssets()));
+            Manager.StartCoroutine(UnloadResources(UnityEngine.Resources.UnloadUnusedAssets()));
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using Core.Utils;
 using Assets.Core.Extensions;
 using System.Collections.Generic;
 using UnityEngine;

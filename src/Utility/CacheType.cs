@@ -1,0 +1,7 @@
+namespace Assets.Core.Utility
+{
+    public enum CacheType
+    {
+        Object,
+    }
+}
