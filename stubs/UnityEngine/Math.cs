@@ -15,7 +15,7 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
 
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+        internal float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -65,7 +65,7 @@ namespace UnityEngine
         }
 
         /// <summary>Rotation by z, then x, then y degrees, as Unity composes Euler angles.</summary>
-        public static Quaternion Euler(float x, float y, float z)
+        internal static Quaternion Euler(float x, float y, float z)
         {
             return Axis(0, 1, 0, y) * Axis(1, 0, 0, x) * Axis(0, 0, 1, z);
         }
@@ -77,12 +77,11 @@ namespace UnityEngine
             return new Quaternion(ax * s, ay * s, az * s, (float)Math.Cos(half));
         }
 
-        public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+        internal static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
-        public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
-        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+        internal static Quaternion LookRotation(Vector3 forward)
         {
+            var upwards = Vector3.up;
             var f = forward.Normalized();
             if (f == Vector3.zero) { return identity; }
             var r = Vector3.Cross(upwards, f).Normalized();
@@ -149,10 +148,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random _random = new System.Random();
-
-        /// <summary>Seeds the generator (the host or a test may call it for a repeatable run).</summary>
-        public static void InitState(int seed) { _random = new System.Random(seed); }
+        private static readonly System.Random _random = new System.Random();
 
         /// <summary>An int from min (inclusive) to max (exclusive); min when max is not above min.</summary>
         public static int Range(int min, int max) { return max > min ? _random.Next(min, max) : min; }

@@ -28,16 +28,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) { routine.Stop(); }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in coroutines.ToArray()) { if (co.root == routine) { co.Stop(); } }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var co in coroutines.ToArray()) { co.Stop(); }
@@ -67,7 +57,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
         private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         private object _wait;
         private double _resumeAt;
@@ -77,7 +66,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            root = routine;
             _stack.Push(routine);
         }
 
@@ -133,8 +121,8 @@ namespace UnityEngine
     /// <item><c>EngineLoop.Reset()</c> forgets every object, scene, prefab and setting (for a fresh start).</item>
     /// </list>
     /// Elsewhere: <c>Input.PressKey</c>, <c>Application.IsQuitRequested</c>, <c>Application.internetReachability</c>,
-    /// <c>Resources.RegisterPrefab</c> / <c>Resources.CreatePrefab</c>, <c>SceneManager.RegisterScene</c>,
-    /// <c>InputField.TypeChar</c>, <c>PlayerPrefs.FilePath</c>, <c>Random.InitState</c>.
+    /// <c>Resources.RegisterPrefab</c>, <c>SceneManager.RegisterScene</c>, <c>InputField.TypeChar</c>,
+    /// <c>PlayerPrefs.FilePath</c>.
     /// </summary>
     public static class EngineLoop
     {

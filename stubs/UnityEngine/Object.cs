@@ -138,11 +138,6 @@ namespace UnityEngine
             EngineLoop.Register(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var type in components) { AddComponent(type); }
-        }
-
         public Transform transform { get; internal set; }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfValue; } }
@@ -194,23 +189,17 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in components) { if (type.IsInstanceOfType(c)) { return c; } }
-            return null;
-        }
-
         public T GetComponentInChildren<T>()
         {
             var all = GetComponentsInChildren<T>();
             return all.Length > 0 ? all[0] : default(T);
         }
 
-        public T[] GetComponents<T>()
+        private List<T> GetComponents<T>()
         {
             var result = new List<T>();
             foreach (var c in components) { if (c is T) { result.Add((T)(object)c); } }
-            return result.ToArray();
+            return result;
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -266,9 +255,7 @@ namespace UnityEngine
         public override string name { get { return go.name; } set { go.name = value; } }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName) { go.SendMessage(methodName); }
     }
@@ -276,6 +263,5 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled = true;
-        public bool isActiveAndEnabled { get { return enabled && go.activeInHierarchy; } }
     }
 }

@@ -12,18 +12,17 @@ namespace UnityEngine
         private static readonly Dictionary<string, Func<GameObject>> _builders = new Dictionary<string, Func<GameObject>>();
         private static readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
 
-        /// <summary>
-        /// Host API: builds a prefab, a template kept out of the scene (no Awake, not found, not updated);
-        /// <c>Instantiate</c> makes live copies of it. Objects made while <paramref name="build"/> runs are part of it.
-        /// </summary>
-        public static GameObject CreatePrefab(Func<GameObject> build)
+        // A prefab is a template kept out of the scene (no Awake, not found, not updated); Instantiate makes
+        // live copies of it. Objects made while build runs are part of it.
+        private static GameObject CreatePrefab(Func<GameObject> build)
         {
             EngineLoop.templateDepth++;
             try { return build(); }
             finally { EngineLoop.templateDepth--; }
         }
 
-        /// <summary>Host API: the prefab under that path, built by <c>CreatePrefab(build)</c> when first loaded.</summary>
+        /// <summary>Host API: the prefab under that path, built by <paramref name="build"/> when first loaded, as a
+        /// template kept out of the scene (no Awake, not found, not updated) that Instantiate copies.</summary>
         public static void RegisterPrefab(string path, Func<GameObject> build) { _builders[path] = build; }
 
         public static T Load<T>(string path) where T : Object

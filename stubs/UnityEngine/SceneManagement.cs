@@ -9,15 +9,11 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        internal Scene(string name) { this.name = name; }
-
-        public string name { get; private set; }
     }
 
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Additive = 1
     }
 
     public static class SceneManager
@@ -59,7 +55,7 @@ namespace UnityEngine.SceneManagement
             {
                 if (!go.destroyed && go.transform.parent == null && go.sceneName == sceneName) { EngineLoop.DestroyNow(go); }
             }
-            if (sceneUnloaded != null) { sceneUnloaded(new Scene(sceneName)); }
+            if (sceneUnloaded != null) { sceneUnloaded(new Scene()); }
             return true;
         }
 

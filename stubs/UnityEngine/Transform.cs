@@ -32,13 +32,9 @@ namespace UnityEngine
 
         public Transform parent { get { return parentValue; } set { SetParent(value, true); } }
 
-        public Transform root { get { return parentValue == null ? this : parentValue.root; } }
+        internal Transform root { get { return parentValue == null ? this : parentValue.root; } }
 
         public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
-
-        public void SetParent(Transform parent) { SetParent(parent, true); }
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {

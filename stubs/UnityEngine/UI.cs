@@ -52,7 +52,7 @@ namespace UnityEngine.UI
         public ToggleEvent onValueChanged = new ToggleEvent();
 
         /// <summary>Setting it raises onValueChanged when it changes; turning it on turns off the others of its
-        /// group, and the last one on in a group that does not allow switching off stays on.</summary>
+        /// group, and the last one on in a group stays on.</summary>
         public bool isOn
         {
             get { return _isOn; }
@@ -62,7 +62,7 @@ namespace UnityEngine.UI
                 _isOn = value;
                 if (_group != null)
                 {
-                    if (_isOn || (!_group.AnyTogglesOn() && !_group.allowSwitchOff))
+                    if (_isOn || !_group.AnyTogglesOn())
                     {
                         _isOn = true;
                         _group.NotifyToggleOn(this);
@@ -93,7 +93,6 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : MonoBehaviour
     {
-        public bool allowSwitchOff;
         internal readonly List<Toggle> toggles = new List<Toggle>();
 
         internal void NotifyToggleOn(Toggle toggle)
@@ -115,7 +114,6 @@ namespace UnityEngine.UI
         private string _text = string.Empty;
 
         public Text textComponent;
-        public int characterLimit;
         public OnValidateInput onValidateInput;
 
         /// <summary>Setting the text passes each character through onValidateInput, as typing does.</summary>
@@ -132,7 +130,6 @@ namespace UnityEngine.UI
         /// <summary>Host API: types one character: the validator may change it or drop it ('\0').</summary>
         public void TypeChar(char c)
         {
-            if (characterLimit > 0 && _text.Length >= characterLimit) { return; }
             if (onValidateInput != null) { c = onValidateInput(_text, _text.Length, c); }
             if (c == '\0') { return; }
             _text += c;
