@@ -329,6 +329,13 @@ public static class Program
             case TargetLineController targetLine:
                 targetLine.TargetRenderers.Add(Child(targetLine.transform, "Line").AddComponent<Renderer>());
                 break;
+            case GameoverRewardContainer reward:
+                // Each card's widgets are under its own part, which Show switches.
+                foreach (var f in typeof(GameoverRewardContainer).GetFields())
+                {
+                    if (f.GetValue(reward) is Component part) { part.transform.SetParent((f.Name.StartsWith("Item") ? reward.ItemRewardGo : reward.HeroRewardGo).transform, false); }
+                }
+                break;
             case HealthTextController healthText:
                 healthText.Delay = 1f;
                 break;
