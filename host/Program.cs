@@ -131,6 +131,12 @@ public static class Program
             case "network":
                 Application.internetReachability = arg == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
                 return;
+            case "leave":
+                if (!Matchmaking.MatchmakingServer.Current.Leave(arg)) { output.WriteLine("no player " + arg); }
+                return;
+            case "pause":
+                EngineLoop.Pause(arg == "on");
+                return;
             case "show":
                 foreach (var go in EngineLoop.AllObjects)
                 {

@@ -9,7 +9,8 @@ namespace Assets.Core.Manager
     /// <summary>
     /// Battle search through the matchmaking server. Every seat becomes a Bot: teammates join
     /// FirstTeam after the local player, opponents make up SecondTeam. The battle start pays the
-    /// energy, which marks the battle as started until its result.
+    /// energy, which marks the battle as started until its result. A seat whose player leaves is
+    /// taken out of its team during a search, and played by the AI in a battle.
     /// </summary>
     public class BattleManager
     {
@@ -19,6 +20,7 @@ namespace Assets.Core.Manager
         public Action<Player> OnTeammateKick;
         public Action OnBattleFound;
         public Action OnBattleStart;
+        public Action<Player> OnPlayerLeave;
 
         public List<Player> FirstTeam { get; private set; }
         public List<Player> SecondTeam { get; private set; }
@@ -30,6 +32,7 @@ namespace Assets.Core.Manager
 
         private readonly GameManager _manager;
         private readonly MatchmakingServer _server;
+        private readonly Dictionary<Seat, Player> _bots = new Dictionary<Seat, Player>();
 
         public BattleManager(GameManager manager)
         {
@@ -40,6 +43,7 @@ namespace Assets.Core.Manager
             _server.OnSeat = OnSeat;
             _server.OnBattleFound = CallBattleFound;
             _server.OnBattleStart = CallBattleStart;
+            _server.OnLeave = OnLeave;
         }
 
         /// <summary>
@@ -73,6 +77,7 @@ namespace Assets.Core.Manager
         {
             FirstTeam = new List<Player> { _manager.Player };
             SecondTeam = new List<Player>();
+            _bots.Clear();
 
             _server.Search();
         }
@@ -95,6 +100,7 @@ namespace Assets.Core.Manager
             var bot = new Bot(_manager.References);
             bot.SetPlayerName(seat.Name);
             bot.GenerateCharacter(seat.HeroId, seat.LevelId, seat.Slots);
+            _bots[seat] = bot;
 
             if (seat.IsTeammate)
             {
@@ -105,6 +111,23 @@ namespace Assets.Core.Manager
             else
             {
                 SecondTeam.Add(bot);
+            }
+        }
+
+        private void OnLeave(Seat seat)
+        {
+            var bot = _bots[seat];
+
+            if (_server.IsSearching)
+            {
+                FirstTeam.Remove(bot);
+                SecondTeam.Remove(bot);
+                if (seat.IsTeammate && OnTeammateKick != null)
+                    OnTeammateKick(bot);
+            }
+            else if (_manager.Player.IsBattleStarted && OnPlayerLeave != null)
+            {
+                OnPlayerLeave(bot);
             }
         }
 

@@ -1,7 +1,8 @@
 // A plain stand-in for the game server's matchmaking. No network: after a short wait it seats two
 // teammates, then three opponents, one by one, each with a name, a hero, a level and item slots
 // picked at random from the heroes it is given; once all are seated it reports the battle found,
-// and after one more wait the battle start.
+// and after one more wait the battle start. A seat whose player leaves is reported; during a search
+// it is seated again.
 using System;
 using System.Collections.Generic;
 
@@ -38,24 +39,49 @@ namespace Matchmaking
         public Action<Seat> OnSeat;
         public Action OnBattleFound;
         public Action OnBattleStart;
+        public Action<Seat> OnLeave;
+
+        /// <summary>
+        /// The server the game last made, for whoever stands in for the other players.
+        /// </summary>
+        public static MatchmakingServer Current { get; private set; }
+
+        public bool IsSearching { get { return _isSearching; } }
 
         private readonly List<Hero> _heroes;
+        private readonly List<Seat> _seats = new List<Seat>();
         private readonly Random _random = new Random();
 
         private bool _isSearching;
-        private int _seated;
         private float _wait;
 
         public MatchmakingServer(List<Hero> heroes)
         {
             _heroes = heroes;
+            Current = this;
         }
 
         public void Search()
         {
             _isSearching = true;
-            _seated = 0;
+            _seats.Clear();
             _wait = SeatWait;
+        }
+
+        /// <summary>
+        /// The player of the seat of that name left; false if no seat has that name.
+        /// </summary>
+        public bool Leave(string name)
+        {
+            var seat = _seats.Find(s => s.Name == name);
+            if (seat == null)
+            {
+                return false;
+            }
+
+            _seats.Remove(seat);
+            OnLeave(seat);
+            return true;
         }
 
         public void Cancel()
@@ -79,13 +105,14 @@ namespace Matchmaking
                 return;
             }
 
-            if (_seated < Teammates + Opponents)
+            if (_seats.Count < Teammates + Opponents)
             {
-                _seated++;
+                var seat = NewSeat(_seats.FindAll(s => s.IsTeammate).Count < Teammates);
+                _seats.Add(seat);
                 _wait = SeatWait;
-                OnSeat(NewSeat(_seated <= Teammates));
+                OnSeat(seat);
 
-                if (_seated == Teammates + Opponents)
+                if (_seats.Count == Teammates + Opponents)
                 {
                     _wait = StartWait;
                     OnBattleFound();

@@ -118,6 +118,7 @@ namespace UnityEngine
     /// methods too. An exception in a script is written to stdout and kept in <c>Errors</c>; the frame goes on.</item>
     /// <item><c>EngineLoop.AllObjects</c>: the live objects of the scene in creation order (prefabs excluded).</item>
     /// <item><c>GameObject.SendMessage("OnMouseDown")</c> clicks an object.</item>
+    /// <item><c>EngineLoop.Pause(bool)</c> sends OnApplicationPause to the running scripts.</item>
     /// <item><c>EngineLoop.Reset()</c> forgets every object, scene, prefab and setting (for a fresh start).</item>
     /// </list>
     /// Elsewhere: <c>Input.PressKey</c>, <c>Application.IsQuitRequested</c>, <c>Application.internetReachability</c>,
@@ -181,6 +182,14 @@ namespace UnityEngine
             SceneManagement.SceneManager.Clear();
         }
 
+        public static void Pause(bool pause)
+        {
+            foreach (var b in behaviours.ToArray())
+            {
+                if (Runs(b)) { Call(b, "OnApplicationPause", pause); }
+            }
+        }
+
         private static bool Runs(MonoBehaviour b) { return !b.destroyed && b.awoken && b.enabled && b.go.activeInHierarchy; }
 
         private static void Resume(bool endOfFrame)
@@ -206,7 +215,7 @@ namespace UnityEngine
             Console.WriteLine("Exception: " + e);
         }
 
-        internal static void Call(MonoBehaviour b, string methodName)
+        internal static void Call(MonoBehaviour b, string methodName, params object[] args)
         {
             var type = b.GetType();
             var key = type.FullName + ":" + methodName;
@@ -215,12 +224,12 @@ namespace UnityEngine
             {
                 for (var t = type; method == null && t != typeof(MonoBehaviour); t = t.BaseType)
                 {
-                    method = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                    method = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Array.ConvertAll(args, a => a.GetType()), null);
                 }
                 _methods[key] = method;
             }
             if (method == null) { return; }
-            try { method.Invoke(b, null); }
+            try { method.Invoke(b, args); }
             catch (Exception e) { LogException(e); }
         }
 

@@ -31,12 +31,13 @@ namespace Game.Tests
         }
 
         // The GameManager is a MonoBehaviour that loads its data in Start; the battle reads only
-        // its References and Player, so they are set on a bare instance.
+        // its References, Player and BattleManager, so they are set on a bare instance.
         private static BattleModel NewBattle(Player local, List<Player> first, List<Player> second)
         {
             var manager = (GameManager)RuntimeHelpers.GetUninitializedObject(typeof(GameManager));
             typeof(GameManager).GetProperty("References").SetValue(manager, Refs);
             typeof(GameManager).GetProperty("Player").SetValue(manager, local);
+            typeof(GameManager).GetProperty("BattleManager").SetValue(manager, new BattleManager(manager));
             var battle = new BattleModel(manager, null);
             battle.Init(first, second);
             return battle;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Assets.Core.Game.Dialogs;
 using Assets.Core.Game.Menu;
 using Assets.Core.Manager;
 using Assets.Core.Models.Scene;
@@ -127,6 +128,52 @@ namespace Game.Tests
             }
         }
 
+        // Jobs 7 and 8: a teammate who leaves the search shows "Disconnected" in the lobby; a fighter who leaves the
+        // battle is played by the AI, with "[AI]" on its bar and the leaver notice, and the battle plays on.
+        [Fact]
+        public void PlayerWhoLeavesIsDisconnectedInTheLobbyAndPlayedByTheAIInTheBattle()
+        {
+            Play(Leave());
+            IEnumerable<string> Leave()
+            {
+                yield return "wait 1\nclick BattleButton\nwait 5\nshow";
+                var teammate = Regex.Match(Printed(), "PlayerLeftName: (\\S+)").Groups[1].Value;
+                yield return "leave " + teammate + "\nshow";
+                Assert.Contains("PreparationScreen/Container/PlayerLeftName: Disconnected", Printed());
+                Assert.DoesNotContain(Manager.BattleManager.FirstTeam, player => player.Name == teammate);
+
+                yield return "wait 15";
+                var enemy = Manager.BattleManager.SecondTeam[0];
+                yield return "leave " + enemy.Name + "\nshow";
+                var shown = Printed();
+                Assert.Contains("NameLabel: [AI] " + Manager.References.CharacterViews[enemy.CurrentCharacter.Id].Name + "\n", shown);
+                Assert.Contains("LeaverNotifLabel: " + enemy.Name + " has left the battle!", shown);
+                yield return "wait 240";
+                Assert.Contains("analytics: battle_finish", Printed());
+            }
+        }
+
+        // Job 7: the app paused and resumed ends a search, but not a battle that has started.
+        [Fact]
+        public void PauseAndResumeEndsASearchButNotAStartedBattle()
+        {
+            Play(Pause());
+            IEnumerable<string> Pause()
+            {
+                var lobby = GameObject.Find("PreparationScreen").GetComponent<PreparationScreenController>().Container;
+                yield return "wait 1\nclick BattleButton\nwait 3\npause on\npause off\nwait 1";
+                Assert.False(lobby.CancelButton.gameObject.activeSelf);
+                Assert.True(lobby.BattleButton.gameObject.activeSelf);
+                Assert.Equal(0, lobby.PlayerLeftPlace.childCount + lobby.PlayerRightPlace.childCount);
+                yield return "wait 15";
+                Assert.False(Manager.Player.IsBattleStarted);
+
+                yield return "click BattleButton\nwait 15\npause on\npause off\nwait 1";
+                Assert.True(Manager.Player.IsBattleStarted);
+                Assert.IsType<BattleSceneModel>(Manager.GameSceneManager.CurrentScene);
+            }
+        }
+
         // Job 9: a battle fought to its end opens the victory or defeat dialog; each tap shows one reward, the
         // next goes back to the menu; a win gives +10 rating, a loss -5.
         [Fact]
@@ -141,13 +188,16 @@ namespace Game.Tests
                 Assert.True(finish.Success);
                 var isWin = finish.Groups[1].Value == "True";
 
-                // A new player's first battle gives the rewards of match 1 of the win or loss table, last first.
+                // A new player's first battle gives the rewards of match 1 of the win or loss table, last first;
+                // each card's token count ends at the total the player now holds.
                 var cards = isWin ? new[] { "HeroNameLabel: Ranger", "ItemNameLabel: Leaf Crown" } : new[] { "ItemNameLabel: Bark Vest" };
+                var tokens = isWin ? new[] { "HeroTokensAmountLabel: 10/20", "ItemTokensAmountLabel: 10/5" } : new[] { "ItemTokensAmountLabel: 3/5" };
                 for (var i = 0; i < cards.Length; i++)
                 {
                     yield return "click BackgroundButton\nwait 2\nshow";
                     var shown = Printed();
                     Assert.Matches((isWin ? "Victory/" : "Defeat/") + ".*" + cards[i], shown);
+                    Assert.Contains(tokens[i] + "\n", shown);
                     Assert.DoesNotContain(i + 1 < cards.Length ? cards[i + 1] : Top, shown);
                 }
 

@@ -142,16 +142,14 @@ namespace Assets.Core.Game.Battle
         }
 
         /// <summary>
-        /// The first wait lets the card animation play. The bar then animates for the next
-        /// Duration, and the flag is cleared afterwards in case Update has not already done so.
+        /// The wait lets the card animation play. The bar then animates for the next Duration,
+        /// and Update clears the flag once it has written the exact total.
         /// </summary>
         private System.Collections.IEnumerator AnimateCoroutine()
         {
             yield return new WaitForSeconds(Duration);
             _barAnimate = true;
             IsAnimate = false;
-            yield return new WaitForSeconds(Duration);
-            _barAnimate = false;
         }
 
         private void Update()
@@ -168,7 +166,7 @@ namespace Assets.Core.Game.Battle
                 _oldAmount = Mathf.MoveTowards(_oldAmount, _currentAmount, (_itemAmount / Duration) * Time.deltaTime);
 
                 // The displayed value is truncated, so the label may read one below the real
-                // running value until the final frame.
+                // running value until the final branch writes the exact total.
                 var text = ((int)_oldAmount) + _slashStr + _nextAmount;
                 var barValue = Mathf.Clamp01(_oldAmount / _nextAmount);
 

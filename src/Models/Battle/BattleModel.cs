@@ -55,6 +55,18 @@ namespace Assets.Core.Models.Battle
             }
 
             PlayerModel = FirstTeam.Find(model => model.User == _manager.Player);
+            // Only the battle being played hears of the players who leave.
+            _manager.BattleManager.OnPlayerLeave = OnPlayerLeave;
+        }
+
+        /// <summary>
+        /// A user who left before this battle was made is not in it, and is left out.
+        /// </summary>
+        private void OnPlayerLeave(Player user)
+        {
+            var model = FirstTeam.Concat(SecondTeam).FirstOrDefault(m => m.User == user);
+            if (model != null)
+                model.SwitchToAI();
         }
 
         public void Start()

@@ -91,6 +91,17 @@ namespace Assets.Core.Models.Battle
             SkillModels = new SkillModels(this);
         }
 
+        /// <summary>
+        /// The user left: the AI plays this seat from now on.
+        /// </summary>
+        internal void SwitchToAI()
+        {
+            _isAI = true;
+
+            if (OnSwitchToAI != null)
+                OnSwitchToAI(this);
+        }
+
         internal IEnumerable<string> GetEquippedItems()
         {
             return Character.Slots.Values.Where(itemId => !string.IsNullOrEmpty(itemId));
