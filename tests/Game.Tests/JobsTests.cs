@@ -125,6 +125,22 @@ namespace Game.Tests
                 yield return "click ConfirmButton\nwait 1\nclick ConfirmButton\nwait 1\nshow";
                 Assert.True(Manager.Player.GetHealth("Heal_1") > health);
                 Assert.Contains("HeroScreen/Container/HealthAmount: " + Manager.Player.GetHealth("Heal_1"), Printed());
+
+                // A slot without items drops the item shown last: neither Upgrade nor Confirm acts on it.
+                var staff = Manager.Player.Items["Heal_1_weapon_2"];
+                staff.AddToken(staff.ItemNextLevel.PriceAmount);
+                staff.Upgrade();
+                staff.AddToken(staff.ItemNextLevel.PriceAmount);
+                Manager.References.ItemViews.Remove("Heal_1_jewelry");
+                yield return "click WeaponObject\nwait 1\nclick InventoryPartItem 1\nwait 1\nkey Escape\nwait 1\n" +
+                    "click BootsObject\nwait 1\nclick UpgradeButton\nclick ConfirmButton\nwait 1";
+                Assert.Equal("1", staff.CurrentLevel);
+                Assert.Equal("Heal_1_weapon", Manager.Player.CurrentCharacter.Slots["weapon"]);
+
+                // The upgrade screen shown for a hero after an item goes back to that hero.
+                yield return "click ConfirmButton\nwait 1\nclick HeroesButton\nwait 1\nclick HeroAvatarView 4\nwait 1\n" +
+                    "click UpgradeButton\nwait 3\nclick ConfirmButton\nwait 1\nshow";
+                Assert.Contains("HeroSelectionScreen/Container/CharacterName: Paladin", Printed());
             }
         }
 

@@ -6,6 +6,8 @@ using Assets.Core.Extensions;
 using Assets.Core.Manager;
 using Assets.Core.Models;
 using Assets.Core.Models.Resources;
+using Assets.Core.Models.SkillModifers;
+using Assets.Core.Models.Skills;
 using Xunit;
 
 namespace Game.Tests
@@ -138,6 +140,12 @@ namespace Game.Tests
             Assert.Equal(0, node.TryGetNode("missing").GetInt("k"));
             Assert.True("0".IsZero());
             Assert.False("1".IsZero());
+
+            // A skill modifier keeps every value that its node leaves out.
+            var skill = new SkillView("S", @"{""damage"": 10, ""chance"": 25}".ToNode());
+            skill.Update(new SkillModiferView("M", @"{""damage"": 20}".ToNode()));
+            Assert.Equal(20, skill.Damage);
+            Assert.Equal(25, skill.Chance);
         }
 
         [Fact]
@@ -173,6 +181,12 @@ namespace Game.Tests
 
             // Nothing is left under the cap, so a loss draws nothing.
             Assert.Empty(player.BattleAward(false).Items);
+
+            // With both pools filled, a simple weight of 0 and a fake weight of 1 draw only the fake pool.
+            refs = new References(SmallReferences.Replace(@"""none""", @"""fake""")
+                .Replace(@"""default_simple"": 1, ""default_fake"": 0", @"""default_simple"": 0, ""default_fake"": 1").ToNode());
+            player = new Player(0, refs, "{}".ToNode());
+            Assert.Equal(new[] { "I", "I", "I" }, player.BattleAward(true).Items.Select(i => i.Id));
         }
 
         [Fact]

@@ -127,9 +127,13 @@ namespace Assets.Core.Game.Dialogs
 			var viewItems = Manager.References.ItemViews.GetItems(_characterId, _itemType);
 			
 			// With no items there is nothing to select, and the lookup of the current item below
-			// would fail.
+			// would fail; the last showing's item is dropped so Confirm and Upgrade do not act on it.
 			if (viewItems.Count == 0)
+			{
+				_currentItem = null;
+				EnableUpgradeButton(false);
 				return;
+			}
 
 			foreach (var itemView in viewItems)
 			{

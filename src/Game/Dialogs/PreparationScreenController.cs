@@ -429,6 +429,10 @@ namespace Assets.Core.Game.Dialogs
 
 			Container.HeroesButton.onClick.RemoveListener(CallHeroesButtonClick);
 			Container.EquipmentButton.onClick.RemoveListener(CallEquipmentButtonClick);
+
+			Container.ArenaButton.OnButtonClick -= OnArenaButtonClick;
+			Container.RaidsButton.OnButtonClick -= OnRaidsButtonClick;
+			Container.AdventureButton.OnButtonClick -= OnAdventureButtonClick;
 			
 			Container.SocialObject.Dispose();
 		}

@@ -89,6 +89,9 @@ namespace Assets.Core.Game.Dialogs
 
             this._amimateHp = false;
             this._amimateAttack = false;
+            this._amimateTokens = false;
+
+            this._itemView = null;
 
             this._parentScreen = GetParam<string>("parent_screen", "PreparationScreen");
             this._characterId = GetParam<string>("character_id", string.Empty);
@@ -189,9 +192,9 @@ namespace Assets.Core.Game.Dialogs
 
                 this._amimateAttack = true;
 
-                // This wait starts after the attack wait has ended, so the HP counter starts at
-                // DelayAttack + DelayHp - 1.4 s from the start of the clip, not at DelayHp.
-                yield return new WaitForSeconds(Container.DelayHp - 0.7f);
+                // This wait starts after the attack wait has ended, so the time already waited
+                // (DelayAttack, at least 0.7 s) is taken off and the HP counter starts at DelayHp.
+                yield return new WaitForSeconds(Container.DelayHp - Mathf.Max(Container.DelayAttack, 0.7f));
 
                 this._amimateHp = true;
             }

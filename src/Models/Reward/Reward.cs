@@ -111,9 +111,9 @@ namespace Assets.Core.Models.Reward
             else
             {
                 // The integer draw runs from 0 to simple+fake-1, and the simple pool is taken when
-                // the draw is at most the simple weight.
+                // the draw is below the simple weight.
                 var fakeSimple = Random.Range(0, _defaultSimpleWeight + _defaultFakeWeight);
-                if (fakeSimple <= _defaultSimpleWeight)
+                if (fakeSimple < _defaultSimpleWeight)
                 {
                     itemsReward = simpleItems;
                 }

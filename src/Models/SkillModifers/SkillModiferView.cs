@@ -110,8 +110,7 @@ namespace Assets.Core.Models.SkillModifers
             EffectDuration = descrNode.GetFloat("effect_duration", -1f);
             DamageModifer = descrNode.GetFloat("damage_modifer", -1f);
             LevelModifer = descrNode.GetFloat("level_modifer", -1f);
-            // Unlike the other numbers, chance gets no -1 default here.
-            Chance = descrNode.GetInt("chance");
+            Chance = descrNode.GetInt("chance", -1);
         }
     }
 

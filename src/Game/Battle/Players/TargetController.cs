@@ -33,6 +33,12 @@ namespace Assets.Core.Game.Battle.Players
             _prevTarget = _player.CurrentTarget;
             _currentTarget = _prevTarget;
             EnableRenderers(_player.CurrentTarget != null);
+
+            if (_currentTarget != null)
+            {
+                _targetPos = _battleController.Players[_currentTarget].CachedTransform.position;
+                CachedTransform.position = _targetPos;
+            }
         }
 
         private void OnDeath(PlayerModel playerModel)

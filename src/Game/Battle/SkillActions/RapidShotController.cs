@@ -39,7 +39,7 @@ namespace Assets.Core.Game.Battle.SkillActions {
       // The hit point and rotation are captured once here, so every later shot lands where the
       // target stood at preparation even if it moves.
       _pos = targetController.GetChestRoot().position + Vector3.up * HitPointYOffset;
-      _rot = targetController.CachedTransform.localRotation;
+      _rot = targetController.CachedTransform.rotation;
       _to = targetController.GetChestRoot().position;
 
       _rapidShotSkillAction = (RapidShotSkillAction)SkillAction;
@@ -66,7 +66,7 @@ namespace Assets.Core.Game.Battle.SkillActions {
       // at the projectile root.
       yield return new WaitForSeconds(0.4f);
       var pos = _playerController.GetProjectileRoot().position;
-      var rot = _playerController.CachedTransform.localRotation;
+      var rot = _playerController.CachedTransform.rotation;
       _projectileGo = (GameObject)Instantiate(ProjectilePrefab, pos, rot, BattleController.Container.PlayerRootTransform);
       var spline = _projectileGo.GetComponent<SplineAnimation>();
 
