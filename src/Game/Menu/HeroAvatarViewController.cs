@@ -64,7 +64,7 @@ namespace Assets.Core.Game.Menu
             {
                 // The levels are indexed from 0, so the last entry is the max. For example, five
                 // levels make level 4 show "Max".
-                var maxIndex = Convert.ToInt32(_character.CharacterLevels.Count - 1);
+                var maxIndex = _character.CharacterLevels.Count - 1;
 
                 Container.LevelLabel.text = index == maxIndex ? _maxText : _lvlText + _character.CurrentLevel;
             }

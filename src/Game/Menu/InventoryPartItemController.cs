@@ -84,7 +84,7 @@ namespace Assets.Core.Game.Menu
             {
                 // The levels are indexed from 0, so for example six levels make level 5 show
                 // "Max". NextLevel must exist in ItemLevels.
-                var maxIndex = Convert.ToInt32(_item.ItemLevels.Count - 1);
+                var maxIndex = _item.ItemLevels.Count - 1;
 
                 Container.LevelLabel.text = index == maxIndex ? _maxText : _lvlText + _item.CurrentLevel;
             }

@@ -91,7 +91,7 @@ namespace Assets.Core.Game.Battle.Players
 
         private void ShowHealthText(int amount)
         {
-            var textGo = (GameObject)Instantiate(_battleController.BattleUiController.Container.HealthTextPrefab, _battleController.BattleUiController.Container.HealthRoot, false);
+            var textGo = Instantiate(_battleController.BattleUiController.Container.HealthTextPrefab, _battleController.BattleUiController.Container.HealthRoot, false);
             var controller = textGo.GetComponent<HealthTextController>();
             controller.UpdateCachedFields();
             controller.Init(amount);

@@ -59,7 +59,7 @@ namespace Assets.Core.Game.Battle.SkillActions
 
             var startPos = PlayerController.GetProjectileRoot().position;
             var playerRot = PlayerController.CachedTransform.rotation;
-            ProjectileGo = (GameObject)Instantiate(ProjectilePrefab, startPos, playerRot, BattleController.Container.PlayerRootTransform);
+            ProjectileGo = Instantiate(ProjectilePrefab, startPos, playerRot, BattleController.Container.PlayerRootTransform);
 
             var spline = ProjectileGo.GetComponent<SplineAnimation>();
             SetSplineParams(spline);

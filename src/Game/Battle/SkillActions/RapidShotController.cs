@@ -67,7 +67,7 @@ namespace Assets.Core.Game.Battle.SkillActions {
       yield return new WaitForSeconds(0.4f);
       var pos = _playerController.GetProjectileRoot().position;
       var rot = _playerController.CachedTransform.rotation;
-      _projectileGo = (GameObject)Instantiate(ProjectilePrefab, pos, rot, BattleController.Container.PlayerRootTransform);
+      _projectileGo = Instantiate(ProjectilePrefab, pos, rot, BattleController.Container.PlayerRootTransform);
       var spline = _projectileGo.GetComponent<SplineAnimation>();
 
       SetSplineParams(spline);

@@ -51,8 +51,7 @@ namespace Assets.Core.Game.Battle.SkillActions {
 
       var pos = PlayerController.GetProjectileRoot().position;
       var rot = PlayerController.CachedTransform.rotation;
-      ProjectileGo = (GameObject)
-        Instantiate(ProjectilePrefab, pos, rot, BattleController.Container.PlayerRootTransform);
+      ProjectileGo = Instantiate(ProjectilePrefab, pos, rot, BattleController.Container.PlayerRootTransform);
       var spline = ProjectileGo.GetComponent<SplineAnimation>();
       spline.From = PlayerController.GetProjectileRoot().position;
 

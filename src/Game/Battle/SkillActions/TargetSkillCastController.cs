@@ -11,7 +11,7 @@ namespace Assets.Core.Game.Battle.SkillActions {
     /// </summary>
     protected override void OnPlay() {
       if (EnemyController != null) {
-        var fire = (GameObject)Instantiate(SpellPrefab, EnemyController.CachedTransform.parent);
+        var fire = Instantiate(SpellPrefab, EnemyController.CachedTransform.parent);
         fire.transform.localPosition = Vector3.zero;
         fire.transform.LookAt(PlayerController.CachedTransform);
       }
