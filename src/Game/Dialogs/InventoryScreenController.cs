@@ -86,9 +86,7 @@ namespace Assets.Core.Game.Dialogs
 		{
 			// The upgrade button is also disabled when this check fails, so the check guards
 			// against stale clicks.
-			var check = _currentItem.CheckUpgrade();
-
-			if (check)
+			if (_currentItem.CheckUpgrade())
 			{
 				// Levels and price are read before Upgrade() because the call advances them, and
 				// the upgrade screen needs the pre-upgrade values.

@@ -145,7 +145,6 @@ namespace Assets.Core.Game.Dialogs
 			Container.RaidsContentGo.SetActive(false);
 			Container.AdventureContentGo.SetActive(false);
 		
-			CustomCharacterController customScript = _playerCharacterGo.GetComponent<CustomCharacterController>();
 			PlayerController script = _playerCharacterGo.GetComponent<PlayerController>();
 			
 			script.enabled = false;
@@ -360,8 +359,6 @@ namespace Assets.Core.Game.Dialogs
 			
 			_playerCharacterGo = Object.Instantiate(res);
 			_playerCharacterGo.transform.SetParent(Container.PlayerPlace, false);
-
-			var customScript = _playerCharacterGo.GetComponent<CustomCharacterController>();
 
 			var rot = _playerCharacterGo.AddComponent<HeroRotation>();
 			rot.Speed = 0.2f;

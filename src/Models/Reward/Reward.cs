@@ -134,8 +134,7 @@ namespace Assets.Core.Models.Reward
             var maxAmount = item.Amount != -1 ? Mathf.Min(_maxAmount, item.Amount) : _maxAmount;
             var minAmount = item.Amount != -1 ? Mathf.Min(_minAmount, item.Amount) : _minAmount;
             // A new instance is returned, so the pool entry is left unchanged.
-            var rewardItem = new RewardItem(item.Id, item.Type, Random.Range(minAmount, maxAmount));
-            return rewardItem;
+            return new RewardItem(item.Id, item.Type, Random.Range(minAmount, maxAmount));
         }
 
         /// <summary>

@@ -94,8 +94,7 @@ namespace Assets.Core.Models.Battle.SkillActions
         {
             // Adds the caster's current target, which may be null, to both lists.
             CacheTargets.Add(PlayerModel.CurrentTarget);
-            var targets = new List<PlayerModel>() { PlayerModel.CurrentTarget };
-            return targets;
+            return new List<PlayerModel>() { PlayerModel.CurrentTarget };
         }
 
         protected virtual void OnCastSkill()

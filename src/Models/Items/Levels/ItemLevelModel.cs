@@ -26,9 +26,7 @@ namespace Assets.Core.Models.Items.Levels
     /// </summary>
     public Dictionary<string, object> Serialize()
     {
-      Dictionary<string, object> node = new Dictionary<string, object>();
-
-      return node;
+      return new Dictionary<string, object>();
     }
 
   }
