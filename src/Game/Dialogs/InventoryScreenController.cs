@@ -49,10 +49,6 @@ namespace Assets.Core.Game.Dialogs
 
 		public Dictionary<ItemModel, InventoryPartItemController> ItemPartViews = new Dictionary<ItemModel, InventoryPartItemController>();
 
-		public InventoryScreenController()
-		{
-		}
-		
 		protected override void OnInit()
 		{
 			DialogId = "InventoryScreen";

@@ -45,11 +45,6 @@ namespace Assets.Core.Game.Dialogs
 		private float _timeNew;
 		private int _time;
 		
-
-		public PreparationScreenController()
-		{
-		}
-		
 		protected override void OnInit()
 		{
 			DialogId = "PreparationScreen";

@@ -8,12 +8,6 @@ namespace Assets.Core.Models.Reward
     public class RewardResult
     {
         public List<RewardItem> Items = new List<RewardItem>();
- 
-
-        public RewardResult()
-        {
-            
-        }
 
         public void AddItem(RewardItem item)
         {

@@ -13,10 +13,6 @@ namespace Assets.Core.Models.Scene
         private AsyncOperation _loader;
         private BattleController _controller;
 
-        public BattleSceneModel() : base()
-        {
-        }
-
         public override void Load()
         {
             // Load must run before CheckCompleteLoading, since _loader is null until then.

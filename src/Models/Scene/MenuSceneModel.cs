@@ -12,10 +12,6 @@ namespace Assets.Core.Models.Scene
         private AsyncOperation _loader;
         private MenuController _controller;
 
-        public MenuSceneModel() : base()
-        {
-        }
-
         public override void Load()
         {
             // Load must run before CheckCompleteLoading, since _loader is null until then.

@@ -7,9 +7,6 @@ namespace Assets.Core.Models.Battle.Skills.UseRequirement {
     /// </summary>
     public class SkillRequirementAttack : SkillRequirementBase {
 
-        public SkillRequirementAttack() {
-        }
-
         protected override bool CheckUse() {
             if(PlayerModel.CheckBlockers(PlayerActionType.Attack)){
                 return false;

@@ -13,10 +13,6 @@ namespace Assets.Core.Models.Battle.Skills.UseRequirement {
 
         public string Id { get; private set; }
 
-
-        public SkillRequirementBase() {
-        }
-
 		/// <summary>
 		/// Must run before Check, because both checks read the PlayerModel assigned here.
 		/// </summary>

@@ -7,9 +7,6 @@ namespace Assets.Core.Models.Battle.Skills.UseRequirement {
     /// </summary>
     public class SkillRequirementCast : SkillRequirementBase {
 
-        public SkillRequirementCast() {
-        }
-
         protected override bool CheckUse() {
             if(PlayerModel.CheckBlockers(PlayerActionType.Cast)){
                 return false;

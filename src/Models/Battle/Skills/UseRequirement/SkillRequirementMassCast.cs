@@ -6,9 +6,6 @@ namespace Assets.Core.Models.Battle.Skills.UseRequirement {
     /// </summary>
     public class SkillRequirementMassCast : SkillRequirementBase {
 
-        public SkillRequirementMassCast() {
-        }
-
         protected override bool CheckUse() {
             if(PlayerModel.CheckBlockers(PlayerActionType.Cast)){
                 return false;
