@@ -275,7 +275,7 @@ namespace Game.Tests
             for (var t = 0.75f; t < 1.1f; t += Step)
                 battle.Update(Step);
             Assert.False(a.CheckBlockers(PlayerActionType.Cast));
-            Assert.Equal(0, a.ConuntEffect("silence"));
+            Assert.Equal(0, a.CountEffect("silence"));
         }
     }
 }

@@ -162,8 +162,8 @@ namespace Assets.Core.Game.Battle
         /// </summary>
         private void CreatePlayerObject(Transform parent, Transform healthParent, PlayerModel playerModel)
         {
-            var obgPrefab = Resources.Load<GameObject>(playerModel.CharacterView.Prefab);
-            var playerObject = Instantiate(obgPrefab);
+            var playerPrefab = Resources.Load<GameObject>(playerModel.CharacterView.Prefab);
+            var playerObject = Instantiate(playerPrefab);
             var playerController = playerObject.GetComponent<PlayerController>();
             playerController.CachedTransform.SetParent(parent, false);
             playerController.Init(_manager, this, playerModel);
@@ -186,8 +186,8 @@ namespace Assets.Core.Game.Battle
         {
             var skillPrefab = Resources.Load<GameObject>(skillAction.SkillView.Prefab);
             var skillActionObj = Instantiate(skillPrefab, Container.EnemyesRootTransform, false);
-            var skillAc = skillActionObj.GetComponent<SkillActionController>();
-            skillAc.Init(_manager, skillAction, this);
+            var skillActionController = skillActionObj.GetComponent<SkillActionController>();
+            skillActionController.Init(_manager, skillAction, this);
         }
 
         private void OnCreateEffect(EffectModelBase effectModel)

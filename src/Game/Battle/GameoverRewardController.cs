@@ -119,8 +119,8 @@ namespace Assets.Core.Game.Battle
 
                 // The item card's owner label comes from the hero the item belongs to, so
                 // itemView.CharacterId must exist in CharacterViews.
-                var lastLayer = _manager.References.CharacterViews[itemView.CharacterId];
-                Container.ItemOwnerLabel.text = lastLayer.Name;
+                var ownerView = _manager.References.CharacterViews[itemView.CharacterId];
+                Container.ItemOwnerLabel.text = ownerView.Name;
                 Container.ItemLevelLabel.text = itemModel.CurrentLevel.IsZero() ? string.Empty : _levelStr + itemModel.CurrentLevel;
 
                 _nextAmount = itemModel.ItemLevels[itemModel.NextLevel].PriceAmount;

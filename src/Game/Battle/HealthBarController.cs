@@ -64,7 +64,7 @@ namespace Assets.Core.Game.Battle
             _updatePos = false;
         }
 
-        private void OnGameOver(bool b)
+        private void OnGameOver(bool isWin)
         {
             Dispose();
         }
@@ -87,12 +87,12 @@ namespace Assets.Core.Game.Battle
             Container.BarImage.fillAmount = (float)_playerModel.Health / _playerModel.MaxHealth;
         }
 
-        private void OnHeal(int i)
+        private void OnHeal(int amount)
         {
             SetHealth();
         }
 
-        private void OnGetDamage(int i)
+        private void OnGetDamage(int amount)
         {
             SetHealth();
         }

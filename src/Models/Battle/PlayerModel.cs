@@ -279,7 +279,7 @@ namespace Assets.Core.Models.Battle
         /// Also counts an effect that ended in this frame, so an effect's view asking as it ends
         /// finds itself.
         /// </summary>
-        public int ConuntEffect(string id)
+        public int CountEffect(string id)
         {
             return _effects.Count(effect => effect.Id == id);
         }

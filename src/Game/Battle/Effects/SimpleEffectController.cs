@@ -53,7 +53,7 @@ namespace Assets.Core.Game.Battle.Effects
             {
                 // Several effects with the same id can be on one fighter; the bool is cleared only
                 // when this is the last of them.
-                var count = TargetController.PlayerModel.ConuntEffect(EffectModel.Id);
+                var count = TargetController.PlayerModel.CountEffect(EffectModel.Id);
                 if (count < 2)
                 {
                     TargetController.AnimatorSetBool(EffectAnimatinBool, false);

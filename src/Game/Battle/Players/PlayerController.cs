@@ -109,7 +109,7 @@ namespace Assets.Core.Game.Battle.Players
         /// The most recently added custom player wins. With none added, this controller's own rig
         /// is used.
         /// </summary>
-        private PlayerController GetCurrentPlayerContoller()
+        private PlayerController GetCurrentPlayerController()
         {
             var count = _customPlayers.Count;
 
@@ -123,27 +123,27 @@ namespace Assets.Core.Game.Battle.Players
 
         public CustomCharacterController GetCustomCharacterController()
         {
-            return GetCurrentPlayerContoller().CharacterController;
+            return GetCurrentPlayerController().CharacterController;
         }
 
         public Transform GetProjectileRoot()
         {
-            return GetCurrentPlayerContoller().ProjectileRoot;
+            return GetCurrentPlayerController().ProjectileRoot;
         }
 
         public Transform GetChestRoot()
         {
-            return GetCurrentPlayerContoller().ChestRoot;
+            return GetCurrentPlayerController().ChestRoot;
         }
 
         public Transform GetHeadRoot()
         {
-            return GetCurrentPlayerContoller().HeadRoot;
+            return GetCurrentPlayerController().HeadRoot;
         }
 
         public Transform GetNimbusRoot()
         {
-            return GetCurrentPlayerContoller().NimbusRoot;
+            return GetCurrentPlayerController().NimbusRoot;
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace Assets.Core.Game.Battle.Players
         {
             if (_battleController != null)
             {
-                var assistLayer = false;
+                var isAssist = false;
                 var player = _battleController.BattleModel.PlayerModel;
                 var isAlly = player.SelfTeam.Contains(PlayerModel);
 
@@ -190,12 +190,12 @@ namespace Assets.Core.Game.Battle.Players
                 {
                     if(item.CurrentTarget != null && item.CurrentTarget == PlayerModel)
                     {
-                        assistLayer = true;
+                        isAssist = true;
                         break;
                     }
                 }
 
-                if(assistLayer)
+                if(isAssist)
                 {
                     _manager.AnalyticsManager.SendBattleChangeTargetAssist();
                 }
