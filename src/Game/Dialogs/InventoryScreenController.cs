@@ -40,8 +40,8 @@ namespace Assets.Core.Game.Dialogs
 		private ItemModel _currentItem;
 		private ItemView _currentItemView;
 
-		private const string _bracket1Text = " (+";
-		private const string _bracket2Text = ")";
+		private const string _openBracketText = " (+";
+		private const string _closeBracketText = ")";
 
 		private string _parentScreen;
 		private string _characterId;
@@ -86,7 +86,7 @@ namespace Assets.Core.Game.Dialogs
 			{
 				// Levels and price are read before Upgrade() because the call advances them, and
 				// the upgrade screen needs the pre-upgrade values.
-				var curentLevel = _currentItem.CurrentLevel;
+				var currentLevel = _currentItem.CurrentLevel;
 				var nextLevel = _currentItem.NextLevel;
 				var tokensAmount = _currentItem.ItemNextLevel.PriceAmount;
 
@@ -96,7 +96,7 @@ namespace Assets.Core.Game.Dialogs
 				{
 					{"parent_screen", DialogId},
 					{"item_id", _currentItem.Id},
-					{"curentLevel", curentLevel},
+					{"curentLevel", currentLevel},
 					{"nextLevel", nextLevel},
 					{"tokensAmount", tokensAmount},
 				};
@@ -134,16 +134,16 @@ namespace Assets.Core.Game.Dialogs
 				var item = User.Items[itemView.Id];
 
 				var go = Object.Instantiate(Container.InventoryPartItemPrefab);
-				var iniv = go.GetComponent<InventoryPartItemController>();
-				iniv.Init(Manager, User.Characters[_characterId], item, itemView);
+				var partView = go.GetComponent<InventoryPartItemController>();
+				partView.Init(Manager, User.Characters[_characterId], item, itemView);
 				
-				iniv.OnSelectItem += OnSelectItem;
+				partView.OnSelectItem += OnSelectItem;
 				
-				iniv.CachedTransform.SetParent(Container.ScrollObject, false);
-				iniv.Container.ItemToggle.group = Container.ToggleGroup;
+				partView.CachedTransform.SetParent(Container.ScrollObject, false);
+				partView.Container.ItemToggle.group = Container.ToggleGroup;
 
 				// Each item may appear only once: Dictionary.Add throws on a duplicate key.
-				ItemPartViews.Add(item, iniv);
+				ItemPartViews.Add(item, partView);
 			}
 
 			_currentCharacter = User.Characters[_characterId];
@@ -254,29 +254,29 @@ namespace Assets.Core.Game.Dialogs
 				var plusAttack = nextAttack - currAttack;
 
 				// With attack 10 now and 14 at the next level this shows "10 (+4)".
-				Container.AttackAmountLabel.text = currAttack + (canUpgrade ? _bracket1Text + plusAttack + _bracket2Text : string.Empty);
+				Container.AttackAmountLabel.text = currAttack + (canUpgrade ? _openBracketText + plusAttack + _closeBracketText : string.Empty);
 				
 				var currHp = itemView.Levels[_currentItem.CurrentLevel].Health;
 				var nextHp = canUpgrade ? itemView.Levels[_currentItem.NextLevel].Health : 0;
 				var plusHp = nextHp - currHp;
 
-				Container.HealthAmountLabel.text = currHp + (canUpgrade ? _bracket1Text + plusHp + _bracket2Text : string.Empty);
+				Container.HealthAmountLabel.text = currHp + (canUpgrade ? _openBracketText + plusHp + _closeBracketText : string.Empty);
 				
-				var skillView = string.Empty;
+				var skillId = string.Empty;
                 
 				// Only the first skill modifier's skill is shown as the item skill icon.
 				foreach (var modifId in itemView.SkillModifers)
 				{
-					skillView = Manager.References.SkillModiferViews[modifId].SkillId;
+					skillId = Manager.References.SkillModiferViews[modifId].SkillId;
 					break;
 				}
 
-				if (!string.IsNullOrEmpty(skillView))
+				if (!string.IsNullOrEmpty(skillId))
 				{
 					Container.SkillGo.SetActive(true);
 					
-					SkillView sView = Manager.References.SkillViews[skillView];
-					Container.SkillImage.sprite = Manager.LoadManager.GetSprite(sView.Icon);
+					SkillView skillView = Manager.References.SkillViews[skillId];
+					Container.SkillImage.sprite = Manager.LoadManager.GetSprite(skillView.Icon);
 				}
 				else
 				{

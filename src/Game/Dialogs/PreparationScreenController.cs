@@ -107,7 +107,7 @@ namespace Assets.Core.Game.Dialogs
 			OnAmountChanged(0, 0);
 		}
 
-		private void OnAmountChanged(int arg1, int arg2)
+		private void OnAmountChanged(int oldAmount, int newAmount)
 		{
 			// The battle button needs at least one energy; CallBattleButtonClick repeats the zero
 			// check for clicks that arrive anyway.

@@ -21,12 +21,12 @@ namespace Assets.Core.Game.Dialogs
         string _parentScreen;
         string _characterId;
         string _itemId;
-        string _curentLevel;
+        string _currentLevel;
         string _nextLevel;
 
-        bool _amimateHp;
-        bool _amimateAttack;
-        bool _amimateTokens;
+        bool _animateHp;
+        bool _animateAttack;
+        bool _animateTokens;
 
         int _nextHp;
         int _currentHp;
@@ -87,23 +87,23 @@ namespace Assets.Core.Game.Dialogs
             this._counterAttack = 0;
             this._counterTokens = 0;
 
-            this._amimateHp = false;
-            this._amimateAttack = false;
-            this._amimateTokens = false;
+            this._animateHp = false;
+            this._animateAttack = false;
+            this._animateTokens = false;
 
             this._itemView = null;
 
             this._parentScreen = GetParam<string>("parent_screen", "PreparationScreen");
             this._characterId = GetParam<string>("character_id", string.Empty);
             this._itemId = GetParam<string>("item_id", string.Empty);
-            this._curentLevel = GetParam<string>("curentLevel", string.Empty);
+            this._currentLevel = GetParam<string>("curentLevel", string.Empty);
             this._nextLevel = GetParam<string>("nextLevel", string.Empty);
             this._tokensAmount = GetParam<int>("tokensAmount", 0);
             // The token counter counts down from the full amount to zero. For example, 30 tokens
             // gives "30/30" at first and "0/30" at the end.
             this._tokensValue = _tokensAmount;
 
-            Container.Level.text = "Level " + _curentLevel;
+            Container.Level.text = "Level " + _currentLevel;
             Container.NewLevel.text = "Level " + _nextLevel;
             Container.ItemTokens.text = (int)_tokensValue + "/" + _tokensAmount;
 
@@ -117,10 +117,10 @@ namespace Assets.Core.Game.Dialogs
                 Container.ItemImageGo.SetActive(true);
                 Container.HeroImageGo.SetActive(false);
 
-                _currentAttack = _itemView.Levels[_curentLevel].Attack;
+                _currentAttack = _itemView.Levels[_currentLevel].Attack;
                 _nextAttack = _itemView.Levels[_nextLevel].Attack;
 
-                _currentHp = _itemView.Levels[_curentLevel].Health;
+                _currentHp = _itemView.Levels[_currentLevel].Health;
                 _nextHp = _itemView.Levels[_nextLevel].Health;
             }
             else
@@ -133,10 +133,10 @@ namespace Assets.Core.Game.Dialogs
                 Container.ItemImageGo.SetActive(false);
                 Container.HeroImageGo.SetActive(true);
 
-                _currentAttack = _characterView.Levels[_curentLevel].Attack;
+                _currentAttack = _characterView.Levels[_currentLevel].Attack;
                 _nextAttack = _characterView.Levels[_nextLevel].Attack;
 
-                _currentHp = _characterView.Levels[_curentLevel].Health;
+                _currentHp = _characterView.Levels[_currentLevel].Health;
                 _nextHp = _characterView.Levels[_nextLevel].Health;
             }
 
@@ -166,7 +166,7 @@ namespace Assets.Core.Game.Dialogs
         /// </summary>
         IEnumerator AnimationCoroutine()
         {
-            if (this._curentLevel.IsZero())
+            if (this._currentLevel.IsZero())
             {
                 Container.Animation.Play("Unlock_Weapon_Animation");
 
@@ -175,7 +175,7 @@ namespace Assets.Core.Game.Dialogs
 
                 yield return new WaitForSeconds(0.7f);
 
-                _amimateTokens = true;
+                _animateTokens = true;
             }
             else
             {
@@ -183,20 +183,20 @@ namespace Assets.Core.Game.Dialogs
 
                 yield return new WaitForSeconds(0.7f);
 
-                _amimateTokens = true;
+                _animateTokens = true;
 
                 // Container.DelayAttack and DelayHp count from the start of the clip, so the 0.7 s
                 // already waited is taken off. A delay under 0.7 s gives a negative wait, which
                 // ends on the next frame.
                 yield return new WaitForSeconds(Container.DelayAttack - 0.7f);
 
-                this._amimateAttack = true;
+                this._animateAttack = true;
 
                 // This wait starts after the attack wait has ended, so the time already waited
                 // (DelayAttack, at least 0.7 s) is taken off and the HP counter starts at DelayHp.
                 yield return new WaitForSeconds(Container.DelayHp - Mathf.Max(Container.DelayAttack, 0.7f));
 
-                this._amimateHp = true;
+                this._animateHp = true;
             }
         }
 
@@ -207,7 +207,7 @@ namespace Assets.Core.Game.Dialogs
         /// </summary>
         public void Update()
         {
-            if (_amimateAttack)
+            if (_animateAttack)
             {
                 if (_counterAttack < CounterAttackDuration)
                 {
@@ -223,7 +223,7 @@ namespace Assets.Core.Game.Dialogs
                 _counterAttack += Time.deltaTime;
             }
 
-            if (_amimateHp)
+            if (_animateHp)
             {
                 if (_counterHp < CounterHpDuration)
                 {
@@ -239,7 +239,7 @@ namespace Assets.Core.Game.Dialogs
                 _counterHp += Time.deltaTime;
             }
 
-            if (_amimateTokens)
+            if (_animateTokens)
             {
                 if (_counterTokens < CounterTokensDuration)
                 {
@@ -253,7 +253,7 @@ namespace Assets.Core.Game.Dialogs
                 {
                     Container.ItemTokens.text = "0/" + _tokensAmount;
 
-                    _amimateTokens = false;
+                    _animateTokens = false;
                 }
 
                 _counterTokens += Time.deltaTime;
@@ -267,14 +267,14 @@ namespace Assets.Core.Game.Dialogs
 
         void SetHp()
         {
-            _amimateHp = false;
+            _animateHp = false;
 
             Container.MainHp.text = _nextHp.ToString();
         }
 
         void SetAttack()
         {
-            _amimateAttack = false;
+            _animateAttack = false;
 
             Container.MainAttack.text = _nextAttack.ToString();
         }

@@ -91,8 +91,8 @@ namespace Assets.Core.Game.Menu
                     _time = delay;
 
                     var minutes = _time / 60;
-                    var secounds = _time % 60;
-                    var value = String.Format(_timerTemplate, minutes, secounds);
+                    var seconds = _time % 60;
+                    var value = String.Format(_timerTemplate, minutes, seconds);
 
                     Container.EnergyAmount.text = _energy.Amount + value;
                 }

@@ -49,12 +49,12 @@ namespace Assets.Core.Models.Reward
 
     private Dictionary<string, object> Convert(Dictionary<string, int> items)
     {
-      var dictBq = new Dictionary<string, object>();
+      var node = new Dictionary<string, object>();
       foreach (var element in items)
       {
-        dictBq[element.Key] = element.Value;
+        node[element.Key] = element.Value;
       }
-      return dictBq;
+      return node;
     }
 
     public Dictionary<string, object> Serialize()
